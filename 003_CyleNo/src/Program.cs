@@ -1,0 +1,39 @@
+using System;
+using System.Linq;
+using System.Diagnostics;
+using System.IO;
+
+namespace CyleNo
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            try
+            {
+                string dir = System.IO.Directory.GetCurrentDirectory();
+                DirectoryInfo di = new DirectoryInfo(".");
+                string lastpathtomatch = di.Name;
+
+                Process[] ep = Process.GetProcessesByName("java");
+                foreach (Process p in ep)
+                {
+                    // Matching is a case-insensitive substring test on the full executable path,
+                    // so any java.exe whose path contains the current folder's name matches. If
+                    // reading MainModule throws, the loop ends and the catch prints the message.
+                    if (p.MainModule.FileName.ToUpper().Contains(lastpathtomatch.ToUpper()))
+                    {
+                        p.Kill();
+                        Console.WriteLine("BrirotoScannerService stoped..");
+                        // Only the first matching process is ended.
+                        break;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
+    }
+}
