@@ -20,6 +20,7 @@ namespace ZenneLia
 
             Console.WriteLine("updating folder path in  files....");
             Console.WriteLine("....");
+            InstallHelper.UpdateFileforStartUP();
             
             // This creates the .lnk files in the working folder that the two copy steps read from.
             InstallHelper.CreateShotCutFiles();
