@@ -221,7 +221,8 @@ namespace ZenneLia
         /// <summary>
         /// This method executes the start batch file.
         /// </summary>
-        public static void ExecuteCommand()
+        /// <returns>Whether the start file was launched.</returns>
+        public static bool ExecuteCommand()
         {
             // Process.Start returns once the script is launched and does not wait for it to
             // finish.
@@ -234,13 +235,14 @@ namespace ZenneLia
              
                 //start process.
                 System.Diagnostics.Process.Start(fileStartAbsolutePath);
-
+                return true;
               
             }
             catch (Exception e)
             {
-                // Only the message is printed, and Main still reports that the service started.
+                // Only the message is printed, and Main then does not report that the service started.
                 Console.WriteLine(e.Message);
+                return false;
             }
         }
 

@@ -41,9 +41,10 @@ namespace ZenneLia
             Console.WriteLine("Starting service....");
 
             //All done starting briroto sevice
-            InstallHelper.ExecuteCommand();
-
-            Console.WriteLine("Service started sucessfully....");
+            if (InstallHelper.ExecuteCommand())
+            {
+                Console.WriteLine("Service started sucessfully....");
+            }
             Console.WriteLine("Thanks for installing Briroto Scanner Service ....");
             Console.WriteLine("Press any key to continue...");
             // The wait keeps the console window open so the output can be read.

@@ -19,9 +19,19 @@ namespace CyleNo
                 foreach (Process p in ep)
                 {
                     // Matching is a case-insensitive substring test on the full executable path,
-                    // so any java.exe whose path contains the current folder's name matches. If
-                    // reading MainModule throws, the loop ends and the catch prints the message.
-                    if (p.MainModule.FileName.ToUpper().Contains(lastpathtomatch.ToUpper()))
+                    // so any java.exe whose path contains the current folder's name matches. A
+                    // process whose MainModule can't be read (another user's, another bitness)
+                    // is not the service, and the search goes on.
+                    string fileName;
+                    try
+                    {
+                        fileName = p.MainModule.FileName;
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    if (fileName.ToUpper().Contains(lastpathtomatch.ToUpper()))
                     {
                         p.Kill();
                         Console.WriteLine("BrirotoScannerService stoped..");
