@@ -25,7 +25,7 @@ public sealed class JobTests : IDisposable
         Start("cp", "-a", Path.Combine(Root, "BrirotoScannerService") + "/.", folder).WaitForExit();
         Start("sh", Path.Combine(Root, "stubs/BrirotoScannerService/install-service.sh"), folder).WaitForExit();
         // A run in the built install folder rewrites its start script, so the copy takes the shipped one.
-        File.Copy(Path.Combine(Root, "002_ZenneLia/BrirotoScannerServiceStart.bat"), Path.Combine(folder, "BrirotoScannerServiceStart.bat"), true);
+        File.Copy(Path.Combine(Root, "ZenneLia/BrirotoScannerServiceStart.bat"), Path.Combine(folder, "BrirotoScannerServiceStart.bat"), true);
     }
 
     public void Dispose()
