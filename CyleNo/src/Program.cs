@@ -15,8 +15,8 @@ namespace CyleNo
                 DirectoryInfo di = new DirectoryInfo(".");
                 string lastpathtomatch = di.Name;
 
-                Process[] ep = Process.GetProcessesByName("java");
-                foreach (Process p in ep)
+                Process[] javaProcesses = Process.GetProcessesByName("java");
+                foreach (Process p in javaProcesses)
                 {
                     // Matching is a case-insensitive substring test on the full executable path,
                     // so any java.exe whose path contains the current folder's name matches. A

@@ -72,16 +72,16 @@ namespace ZenneLia
 
                 // The shortcut keeps its file name, so a later run finds and replaces the same
                 // entry.
-                string userStartUpFolderstring = Environment.GetFolderPath(specialFolder) + "\\" + BrirotoStartShortCut;
+                string userStartUpShortCutPath = Environment.GetFolderPath(specialFolder) + "\\" + BrirotoStartShortCut;
 
                 // An existing copy is removed first, so the fresh shortcut always replaces it.
-                if (File.Exists(userStartUpFolderstring))
+                if (File.Exists(userStartUpShortCutPath))
                 {
-                    File.Delete(userStartUpFolderstring);
+                    File.Delete(userStartUpShortCutPath);
                 }
 
                 //copying the file
-                File.Copy(fileStartShortCutAbsolutePath, userStartUpFolderstring, true);
+                File.Copy(fileStartShortCutAbsolutePath, userStartUpShortCutPath, true);
             }
             catch (Exception e)
             {
@@ -103,9 +103,9 @@ namespace ZenneLia
                 //Get absolute path of shortcut file
                 string fileStartShortCutAbsolutePath = Path.GetFullPath(BrirotoStartShortCut);
                 string fileStopShortCutAbsolutePath = Path.GetFullPath(BrirotoStopShortCut);
-                // These are the shortcuts that CreateShotCutFiles saves, so that method has to run
+                // These are the shortcuts that CreateShortcutFiles saves, so that method has to run
                 // before this one.
-                string fileUninstallAbsolutePath = Path.GetFullPath(BrirotoUninstallShortCut);
+                string fileUninstallShortCutAbsolutePath = Path.GetFullPath(BrirotoUninstallShortCut);
 
 
                 //creaing  diretory with path start.
@@ -143,7 +143,7 @@ namespace ZenneLia
                 // Each copy overwrites an existing file, so rerunning setup does not fail on
                 // shortcuts that are already there.
                 File.Copy(fileStopShortCutAbsolutePath, stopShortcutFile , true);
-                File.Copy(fileUninstallAbsolutePath, uninstallShortcutFile , true);
+                File.Copy(fileUninstallShortCutAbsolutePath, uninstallShortcutFile , true);
 
             }
             catch (Exception e)
@@ -154,7 +154,7 @@ namespace ZenneLia
         /// <summary>
         /// Creatint shortcut fire programitically with its icon and target files.
         /// </summary>
-        public static void CreateShotCutFiles()
+        public static void CreateShortcutFiles()
         {
             //Bat file for start , stop and uninstall.
             // get aboslute path and directory path.

@@ -23,7 +23,7 @@ namespace ZenneLia
             InstallHelper.UpdateFileforStartUP();
             
             // This creates the .lnk files in the working folder that the two copy steps read from.
-            InstallHelper.CreateShotCutFiles();
+            InstallHelper.CreateShortcutFiles();
 
             Console.WriteLine("Copying file to startup folder");
             Console.WriteLine("....");
