@@ -11,7 +11,6 @@ namespace CyleNo
         {
             try
             {
-                string dir = System.IO.Directory.GetCurrentDirectory();
                 DirectoryInfo di = new DirectoryInfo(".");
                 string lastpathtomatch = di.Name;
 

@@ -68,11 +68,9 @@ namespace ZenneLia
 
                 
                 //creating startup folder path.
-                var specialFolder = Environment.SpecialFolder.Startup;
-
                 // The shortcut keeps its file name, so a later run finds and replaces the same
                 // entry.
-                string userStartUpShortCutPath = Environment.GetFolderPath(specialFolder) + "\\" + BrirotoStartShortCut;
+                string userStartUpShortCutPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup) + "\\" + BrirotoStartShortCut;
 
                 // An existing copy is removed first, so the fresh shortcut always replaces it.
                 if (File.Exists(userStartUpShortCutPath))
@@ -227,14 +225,11 @@ namespace ZenneLia
             // Process.Start returns once the script is launched and does not wait for it to
             // finish.
             try
-            {  // Getting path of Briroto file to be executed.
+            {
+                //start process.
                 // The relative name resolves against the current directory, the same way the other
                 // helpers resolve theirs.
-                string fileStartAbsolutePath = BrirotoStartFile;
-
-             
-                //start process.
-                System.Diagnostics.Process.Start(fileStartAbsolutePath);
+                System.Diagnostics.Process.Start(BrirotoStartFile);
                 return true;
               
             }
